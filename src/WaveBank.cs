@@ -270,8 +270,7 @@ namespace Sollano.IceAudio
                 {
                     if (_soundBuffer == null)
                     {
-                        // Without a buffer this reports Playing.
-                        return BufferPlayState.Playing;
+                        return BufferPlayState.Stopped;
                     }
                     return _soundBuffer.State;
                 }
